@@ -3,10 +3,16 @@
 // PainterElement.cs declares and keeps the handles, ids and values they hand in and give back.
 // A handle or id it does not hold makes a call do nothing and return 0, false or -1.
 // It takes no locks: the painter is driven from one thread.
+#include <algorithm>
+#include <codecvt>
 #include <cstdint>
+#include <cstdio>
+#include <locale>
 #include <map>
 #include <set>
 #include <string>
+#include <utility>
+#include <variant>
 
 #define EXPORT extern "C" __attribute__((visibility("default")))
 
@@ -27,6 +33,41 @@ struct TextString {
     bool useWorldSize = false, visible = true;
 };
 
+struct Bitmap {
+    uint32_t texImgId;
+    float qW, qH;
+    int32_t coordType;
+    uint32_t hca;
+    float cx, cy, cz;
+    float rotation[4]; // rx, ry, rz, or the quaternion qx, qy, qz, qw
+    bool quaternion;
+    int32_t cornerSeg; // 0 for a bitmap that is not rounded
+    float cornerR;
+    bool visible = true;
+};
+
+struct Property {
+    int32_t valueType; // EPropertyValueType: text or symbol
+    float x, y;
+    uint32_t hTs;
+    uint8_t color[4];
+    std::u16string name;
+    bool visible = true;
+    uint32_t symbol = 0;
+    float rotation = 0, scaleX = 1, scaleY = 1;
+};
+
+struct Station {
+    float x, y, z;
+    std::u16string name, desc;
+    std::map<uint32_t, std::variant<std::monostate, int32_t, float, double, std::u16string>> values; // by property
+};
+
+struct Image {
+    uint32_t hTi;
+    float qW, qH, x, y;
+};
+
 struct Element {
     Kind kind;
     std::set<uint32_t> transformNodes, sceneNodes;
@@ -35,18 +76,29 @@ struct Element {
     uint32_t defaultStyle = 0;
     std::map<uint32_t, uint32_t> styles; // style id -> hTs
     std::map<uint32_t, TextString> strings;
+    // bitmap manager
+    std::map<uint32_t, uint32_t> texImgs; // texImgId -> texture handle
+    std::map<uint32_t, Bitmap> bmps;
+    // station manager
+    std::map<uint32_t, Property> props;
+    std::map<uint32_t, Station> stations;
+    // image list
+    std::map<int32_t, Image> images;
 };
 
 std::map<uint32_t, Element> g_elements;
+std::map<uint32_t, std::string> g_textures; // texture handle -> the file's bytes
 uint32_t g_lastId = 0;
 
 // Every handle and id comes from one counter, so none is given out twice.
 uint32_t NewId() { return ++g_lastId; }
 
-Element* Find(uint32_t h) {
-    auto it = g_elements.find(h);
-    return it == g_elements.end() ? nullptr : &it->second;
+template <class M> typename M::mapped_type* FindIn(M& m, typename M::key_type id) {
+    auto it = m.find(id);
+    return it == m.end() ? nullptr : &it->second;
 }
+
+Element* Find(uint32_t h) { return FindIn(g_elements, h); }
 
 Element* Find(uint32_t h, Kind kind) {
     Element* e = Find(h);
@@ -77,9 +129,65 @@ uint32_t AddString(uint32_t hElement, const TextString& s) {
 
 TextString* FindString(uint32_t hElement, uint32_t id) {
     Element* e = Find(hElement, kText);
-    if (!e) return nullptr;
-    auto it = e->strings.find(id);
-    return it == e->strings.end() ? nullptr : &it->second;
+    return e ? FindIn(e->strings, id) : nullptr;
+}
+
+// Opens the file at a UTF-16 path, turned into UTF-8, and keeps its bytes as a new texture.
+uint32_t LoadTexture(const char16_t* file) {
+    std::string path;
+    try {
+        path = std::wstring_convert<std::codecvt_utf8_utf16<char16_t>, char16_t>().to_bytes(Utf16(file));
+    } catch (const std::range_error&) {
+        return 0;
+    }
+    FILE* f = std::fopen(path.c_str(), "rb");
+    if (!f) return 0;
+    std::string bytes;
+    char buf[4096];
+    for (size_t n; (n = std::fread(buf, 1, sizeof buf, f)) > 0;) bytes.append(buf, n);
+    bool read = !std::ferror(f);
+    std::fclose(f);
+    if (!read) return 0;
+    uint32_t h = NewId();
+    g_textures[h] = std::move(bytes);
+    return h;
+}
+
+uint32_t AddBmp(uint32_t hElement, const Bitmap& b) {
+    Element* e = Find(hElement, kBitmap);
+    if (!e || !e->texImgs.count(b.texImgId)) return 0;
+    uint32_t id = NewId();
+    e->bmps[id] = b;
+    return id;
+}
+
+Bitmap* FindBmp(uint32_t hElement, uint32_t bmpId) {
+    Element* e = Find(hElement, kBitmap);
+    return e ? FindIn(e->bmps, bmpId) : nullptr;
+}
+
+// CornerSeg >= 1, and 0 <= CornerR <= min(qW, qH) * 0.5
+bool RoundedRuleHolds(float qW, float qH, int32_t cornerSeg, float cornerR) {
+    return cornerSeg >= 1 && cornerR >= 0 && cornerR <= std::min(qW, qH) * 0.5f;
+}
+
+Property* FindProp(uint32_t h, uint32_t hProp) {
+    Element* e = Find(h, kStation);
+    return e ? FindIn(e->props, hProp) : nullptr;
+}
+
+template <class V> void SetStationValue(uint32_t h, uint32_t hStation, uint32_t hProp, V val) {
+    Element* e = Find(h, kStation);
+    Station* s = e ? FindIn(e->stations, hStation) : nullptr;
+    if (s && e->props.count(hProp)) s->values[hProp] = val;
+}
+
+// One image of four floats qW, qH, x, y; -1 for a texture that is not held.
+int32_t AddImage(Element& e, uint32_t hTi, const float* v) {
+    if (!g_textures.count(hTi)) return -1;
+    int32_t id = int32_t(NewId());
+    e.images[id] = Image{hTi, v[0], v[1], v[2], v[3]};
+    return id;
 }
 
 void Remove(uint32_t h, Kind kind) {
@@ -194,4 +302,185 @@ EXPORT void TextRotate(uint32_t hElement, uint32_t id, float angle) {
 }
 EXPORT void TextSetVisible(uint32_t hElement, uint32_t id, BOOL32 bVis) {
     if (TextString* s = FindString(hElement, id)) s->visible = bVis != 0;
+}
+
+// bitmap manager: textures
+EXPORT uint32_t BmpCreateTexImgFromFile(const char16_t* file) { return LoadTexture(file); }
+EXPORT uint32_t BmpHelperLoadTextureImage(const char16_t* file) { return LoadTexture(file); }
+EXPORT uint32_t BmpAddTexImage(uint32_t hElement, uint32_t hTi) {
+    Element* e = Find(hElement, kBitmap);
+    if (!e || !g_textures.count(hTi)) return 0;
+    uint32_t id = NewId();
+    e->texImgs[id] = hTi;
+    return id;
+}
+EXPORT void BmpRemoveTexImg(uint32_t hElement, uint32_t id) {
+    if (Element* e = Find(hElement, kBitmap)) e->texImgs.erase(id);
+}
+EXPORT void BmpRemoveAllTexImgs(uint32_t hElement) {
+    if (Element* e = Find(hElement, kBitmap)) e->texImgs.clear();
+}
+
+// bitmap manager: bitmaps
+EXPORT uint32_t BmpAddBmp_v1(uint32_t hElement, uint32_t texImgId, float qW, float qH, int32_t ct, float cx, float cy, float cz) {
+    return AddBmp(hElement, Bitmap{texImgId, qW, qH, ct, 0, cx, cy, cz});
+}
+EXPORT uint32_t BmpAddBmp_v2(uint32_t hElement, uint32_t texImgId, float qW, float qH, int32_t ct, uint32_t hca,
+                             float cx, float cy, float cz, float rx, float ry, float rz) {
+    return AddBmp(hElement, Bitmap{texImgId, qW, qH, ct, hca, cx, cy, cz, {rx, ry, rz}});
+}
+EXPORT uint32_t BmpAddBmp_v3(uint32_t hElement, uint32_t texImgId, float qW, float qH, int32_t ct, uint32_t hca,
+                             float cx, float cy, float cz) {
+    return AddBmp(hElement, Bitmap{texImgId, qW, qH, ct, hca, cx, cy, cz});
+}
+EXPORT uint32_t BmpAddBmp_v4(uint32_t hElement, uint32_t texImgId, float qW, float qH, int32_t ct,
+                             float cx, float cy, float cz, float qx, float qy, float qz, float qw) {
+    return AddBmp(hElement, Bitmap{texImgId, qW, qH, ct, 0, cx, cy, cz, {qx, qy, qz, qw}, true});
+}
+EXPORT uint32_t BmpAddBmp_v5(uint32_t hElement, uint32_t texImgId, float qW, float qH, int32_t ct, uint32_t hca,
+                             float cx, float cy, float cz, float qx, float qy, float qz, float qw) {
+    return AddBmp(hElement, Bitmap{texImgId, qW, qH, ct, hca, cx, cy, cz, {qx, qy, qz, qw}, true});
+}
+EXPORT uint32_t BmpAddRoundedBmp(uint32_t hElement, uint32_t texImgId, float qW, float qH, int32_t ct,
+                                 float cx, float cy, float cz, int32_t cornerSeg, float cornerR) {
+    if (!RoundedRuleHolds(qW, qH, cornerSeg, cornerR)) return 0;
+    return AddBmp(hElement, Bitmap{texImgId, qW, qH, ct, 0, cx, cy, cz, {}, false, cornerSeg, cornerR});
+}
+EXPORT void BmpRemoveBmp(uint32_t hElement, uint32_t id) {
+    if (Element* e = Find(hElement, kBitmap)) e->bmps.erase(id);
+}
+EXPORT void BmpRemoveAllBmps(uint32_t hElement) {
+    if (Element* e = Find(hElement, kBitmap)) e->bmps.clear();
+}
+EXPORT bool BmpUpdateBmpSize(uint32_t hElement, uint32_t bmpId, float qW, float qH) {
+    Bitmap* b = FindBmp(hElement, bmpId);
+    if (!b) return false;
+    b->qW = qW;
+    b->qH = qH;
+    return true;
+}
+EXPORT bool BmpUpdateRoundedBmpSize(uint32_t hElement, uint32_t bmpId, float qW, float qH, int32_t cornerSeg, float cornerR) {
+    Bitmap* b = FindBmp(hElement, bmpId);
+    if (!b || !RoundedRuleHolds(qW, qH, cornerSeg, cornerR)) return false;
+    b->qW = qW;
+    b->qH = qH;
+    b->cornerSeg = cornerSeg;
+    b->cornerR = cornerR;
+    return true;
+}
+EXPORT void BmpMoveBmpTo(uint32_t hElement, uint32_t bmpId, float x, float y, float z) {
+    if (Bitmap* b = FindBmp(hElement, bmpId)) { b->cx = x; b->cy = y; b->cz = z; }
+}
+EXPORT void BmpSetBmpVisible(uint32_t hElement, uint32_t bmpId, BOOL32 bVis) {
+    if (Bitmap* b = FindBmp(hElement, bmpId)) b->visible = bVis != 0;
+}
+EXPORT bool BmpIsBmpVisible(uint32_t hElement, uint32_t bmpId) {
+    Bitmap* b = FindBmp(hElement, bmpId);
+    return b && b->visible;
+}
+
+// pixel helpers, in place on w * h four-byte pixels
+EXPORT void BmpHelperBGRAToRGBA(uint8_t* data, uint32_t w, uint32_t h) {
+    for (size_t i = 0; i < size_t(w) * h * 4; i += 4) std::swap(data[i], data[i + 2]);
+}
+EXPORT void BmpHelperRGBAToBGRA(uint8_t* data, uint32_t w, uint32_t h) { BmpHelperBGRAToRGBA(data, w, h); }
+EXPORT void BmpHelperInvertRGBADataY(uint8_t* data, uint32_t w, uint32_t h) {
+    size_t row = size_t(w) * 4;
+    for (size_t r = 0; r < h / 2; ++r) std::swap_ranges(data + r * row, data + (r + 1) * row, data + (h - 1 - r) * row);
+}
+
+// station manager: properties, shared by the manager's stations
+EXPORT uint32_t StnCreateProperty(uint32_t h, int32_t e, float x, float y, uint32_t hTs,
+                                  uint8_t r, uint8_t g, uint8_t b, uint8_t a, const char16_t* pName) {
+    Element* mgr = Find(h, kStation);
+    if (!mgr) return 0;
+    uint32_t hProp = NewId();
+    mgr->props[hProp] = Property{e, x, y, hTs, {r, g, b, a}, Utf16(pName)};
+    return hProp;
+}
+EXPORT void StnSetPropVis(uint32_t h, uint32_t hProp, BOOL32 bVis) {
+    if (Property* p = FindProp(h, hProp)) p->visible = bVis != 0;
+}
+EXPORT void StnSetPropTextStyle(uint32_t h, uint32_t hProp, uint32_t hTs) {
+    if (Property* p = FindProp(h, hProp)) p->hTs = hTs;
+}
+EXPORT void StnSetPropColor(uint32_t h, uint32_t hProp, uint8_t r, uint8_t g, uint8_t b, uint8_t a) {
+    if (Property* p = FindProp(h, hProp)) { p->color[0] = r; p->color[1] = g; p->color[2] = b; p->color[3] = a; }
+}
+EXPORT void StnSetPropSymbol(uint32_t h, uint32_t hProp, uint32_t symbolScreenRelativeTrans) {
+    if (Property* p = FindProp(h, hProp)) p->symbol = symbolScreenRelativeTrans;
+}
+EXPORT void StnSetPropPosition(uint32_t h, uint32_t hProp, float x, float y) {
+    if (Property* p = FindProp(h, hProp)) { p->x = x; p->y = y; }
+}
+EXPORT void StnSetPropRotation(uint32_t h, uint32_t hProp, float rot) {
+    if (Property* p = FindProp(h, hProp)) p->rotation = rot;
+}
+EXPORT void StnSetPropScale(uint32_t h, uint32_t hProp, float x, float y) {
+    if (Property* p = FindProp(h, hProp)) { p->scaleX = x; p->scaleY = y; }
+}
+
+// station manager: stations
+EXPORT uint32_t StnCreateStation(uint32_t h, float x, float y, float z, const char16_t* pName, const char16_t* pDesc) {
+    Element* mgr = Find(h, kStation);
+    if (!mgr) return 0;
+    uint32_t hStation = NewId();
+    mgr->stations[hStation] = Station{x, y, z, Utf16(pName), Utf16(pDesc)};
+    return hStation;
+}
+EXPORT int32_t StnGetStationCount(uint32_t h) {
+    Element* mgr = Find(h, kStation);
+    return mgr ? int32_t(mgr->stations.size()) : 0;
+}
+EXPORT bool StnGetStationPostion(uint32_t h, uint32_t hStation, float* x, float* y, float* z) {
+    Element* mgr = Find(h, kStation);
+    Station* s = mgr ? FindIn(mgr->stations, hStation) : nullptr;
+    if (!s) return false;
+    *x = s->x;
+    *y = s->y;
+    *z = s->z;
+    return true;
+}
+EXPORT void StnDeleteStation(uint32_t h, uint32_t hStation) {
+    if (Element* mgr = Find(h, kStation)) mgr->stations.erase(hStation);
+}
+EXPORT void StnSetStationPropValue_sym(uint32_t h, uint32_t hStation, uint32_t hProp) {
+    SetStationValue(h, hStation, hProp, std::monostate());
+}
+EXPORT void StnSetStationPropValue_v1(uint32_t h, uint32_t hStation, uint32_t hProp, int32_t val) {
+    SetStationValue(h, hStation, hProp, val);
+}
+EXPORT void StnSetStationPropValue_v2(uint32_t h, uint32_t hStation, uint32_t hProp, float val) {
+    SetStationValue(h, hStation, hProp, val);
+}
+EXPORT void StnSetStationPropValue_v3(uint32_t h, uint32_t hStation, uint32_t hProp, double val) {
+    SetStationValue(h, hStation, hProp, val);
+}
+EXPORT void StnSetStationPropValue_v4(uint32_t h, uint32_t hStation, uint32_t hProp, const char16_t* val) {
+    SetStationValue(h, hStation, hProp, Utf16(val));
+}
+
+// image list: ids are int, -1 for none
+EXPORT void ImageListSetImages(uint32_t h, const uint32_t* phTi, int32_t imageCount, const float* pVtx, int32_t floatCount,
+                               int32_t* pOutBmpIds, int32_t* outBmpCount) {
+    Element* e = Find(h, kImageList);
+    if (!e) return;
+    e->images.clear();
+    int32_t n = 0;
+    for (int32_t i = 0; i < imageCount && 4 * i + 4 <= floatCount; ++i) {
+        int32_t id = AddImage(*e, phTi[i], pVtx + 4 * i);
+        if (id != -1) pOutBmpIds[n++] = id;
+    }
+    *outBmpCount = n;
+}
+EXPORT int32_t ImageListAddImage(uint32_t h, uint32_t hTi, const float* pVtx, int32_t floatCount) {
+    Element* e = Find(h, kImageList);
+    return e && floatCount >= 4 ? AddImage(*e, hTi, pVtx) : -1;
+}
+EXPORT bool ImageListRemoveImage(uint32_t h, int32_t id) {
+    Element* e = Find(h, kImageList);
+    return e && e->images.erase(id) > 0;
+}
+EXPORT void ImageListRemoveAllImages(uint32_t h) {
+    if (Element* e = Find(h, kImageList)) e->images.clear();
 }
