@@ -90,8 +90,12 @@ std::map<uint32_t, Element> g_elements;
 std::map<uint32_t, std::string> g_textures; // texture handle -> the file's bytes
 uint32_t g_lastId = 0;
 
-// Every handle and id comes from one counter, so none is given out twice.
-uint32_t NewId() { return ++g_lastId; }
+// Keeps v under a new handle or id. They all come from one counter, so none is given out twice.
+template <class M> uint32_t Keep(M& m, typename M::mapped_type v) {
+    uint32_t id = ++g_lastId;
+    m[typename M::key_type(id)] = std::move(v);
+    return id;
+}
 
 template <class M> typename M::mapped_type* FindIn(M& m, typename M::key_type id) {
     auto it = m.find(id);
@@ -105,11 +109,7 @@ Element* Find(uint32_t h, Kind kind) {
     return e && e->kind == kind ? e : nullptr;
 }
 
-uint32_t Create(Kind kind) {
-    uint32_t h = NewId();
-    g_elements[h].kind = kind;
-    return h;
-}
+uint32_t Create(Kind kind) { return Keep(g_elements, Element{kind}); }
 
 uint32_t CreateText(int32_t rootType) {
     uint32_t h = Create(kText);
@@ -121,10 +121,7 @@ std::u16string Utf16(const char16_t* s) { return s ? std::u16string(s) : std::u1
 
 uint32_t AddString(uint32_t hElement, const TextString& s) {
     Element* e = Find(hElement, kText);
-    if (!e) return 0;
-    uint32_t id = NewId();
-    e->strings[id] = s;
-    return id;
+    return e ? Keep(e->strings, s) : 0;
 }
 
 TextString* FindString(uint32_t hElement, uint32_t id) {
@@ -148,17 +145,12 @@ uint32_t LoadTexture(const char16_t* file) {
     bool read = !std::ferror(f);
     std::fclose(f);
     if (!read) return 0;
-    uint32_t h = NewId();
-    g_textures[h] = std::move(bytes);
-    return h;
+    return Keep(g_textures, std::move(bytes));
 }
 
 uint32_t AddBmp(uint32_t hElement, const Bitmap& b) {
     Element* e = Find(hElement, kBitmap);
-    if (!e || !e->texImgs.count(b.texImgId)) return 0;
-    uint32_t id = NewId();
-    e->bmps[id] = b;
-    return id;
+    return e && e->texImgs.count(b.texImgId) ? Keep(e->bmps, b) : 0;
 }
 
 Bitmap* FindBmp(uint32_t hElement, uint32_t bmpId) {
@@ -184,10 +176,7 @@ template <class V> void SetStationValue(uint32_t h, uint32_t hStation, uint32_t 
 
 // One image of four floats qW, qH, x, y; -1 for a texture that is not held.
 int32_t AddImage(Element& e, uint32_t hTi, const float* v) {
-    if (!g_textures.count(hTi)) return -1;
-    int32_t id = int32_t(NewId());
-    e.images[id] = Image{hTi, v[0], v[1], v[2], v[3]};
-    return id;
+    return g_textures.count(hTi) ? int32_t(Keep(e.images, Image{hTi, v[0], v[1], v[2], v[3]})) : -1;
 }
 
 void Remove(uint32_t h, Kind kind) {
@@ -257,10 +246,7 @@ EXPORT void TextSetDefaultStyle(uint32_t hElement, uint32_t hTs) {
 }
 EXPORT uint32_t TextAddStyle(uint32_t hElement, uint32_t hTs) {
     Element* e = Find(hElement, kText);
-    if (!e) return 0;
-    uint32_t id = NewId();
-    e->styles[id] = hTs;
-    return id;
+    return e ? Keep(e->styles, hTs) : 0;
 }
 EXPORT bool TextUpdateStyle(uint32_t hElement, uint32_t id, uint32_t hTs) {
     Element* e = Find(hElement, kText);
@@ -309,10 +295,7 @@ EXPORT uint32_t BmpCreateTexImgFromFile(const char16_t* file) { return LoadTextu
 EXPORT uint32_t BmpHelperLoadTextureImage(const char16_t* file) { return LoadTexture(file); }
 EXPORT uint32_t BmpAddTexImage(uint32_t hElement, uint32_t hTi) {
     Element* e = Find(hElement, kBitmap);
-    if (!e || !g_textures.count(hTi)) return 0;
-    uint32_t id = NewId();
-    e->texImgs[id] = hTi;
-    return id;
+    return e && g_textures.count(hTi) ? Keep(e->texImgs, hTi) : 0;
 }
 EXPORT void BmpRemoveTexImg(uint32_t hElement, uint32_t id) {
     if (Element* e = Find(hElement, kBitmap)) e->texImgs.erase(id);
@@ -393,10 +376,7 @@ EXPORT void BmpHelperInvertRGBADataY(uint8_t* data, uint32_t w, uint32_t h) {
 EXPORT uint32_t StnCreateProperty(uint32_t h, int32_t e, float x, float y, uint32_t hTs,
                                   uint8_t r, uint8_t g, uint8_t b, uint8_t a, const char16_t* pName) {
     Element* mgr = Find(h, kStation);
-    if (!mgr) return 0;
-    uint32_t hProp = NewId();
-    mgr->props[hProp] = Property{e, x, y, hTs, {r, g, b, a}, Utf16(pName)};
-    return hProp;
+    return mgr ? Keep(mgr->props, Property{e, x, y, hTs, {r, g, b, a}, Utf16(pName)}) : 0;
 }
 EXPORT void StnSetPropVis(uint32_t h, uint32_t hProp, BOOL32 bVis) {
     if (Property* p = FindProp(h, hProp)) p->visible = bVis != 0;
@@ -423,10 +403,7 @@ EXPORT void StnSetPropScale(uint32_t h, uint32_t hProp, float x, float y) {
 // station manager: stations
 EXPORT uint32_t StnCreateStation(uint32_t h, float x, float y, float z, const char16_t* pName, const char16_t* pDesc) {
     Element* mgr = Find(h, kStation);
-    if (!mgr) return 0;
-    uint32_t hStation = NewId();
-    mgr->stations[hStation] = Station{x, y, z, Utf16(pName), Utf16(pDesc)};
-    return hStation;
+    return mgr ? Keep(mgr->stations, Station{x, y, z, Utf16(pName), Utf16(pDesc)}) : 0;
 }
 EXPORT int32_t StnGetStationCount(uint32_t h) {
     Element* mgr = Find(h, kStation);
