@@ -168,10 +168,14 @@ Property* FindProp(uint32_t h, uint32_t hProp) {
     return e ? FindIn(e->props, hProp) : nullptr;
 }
 
-template <class V> void SetStationValue(uint32_t h, uint32_t hStation, uint32_t hProp, V val) {
+Station* FindStation(uint32_t h, uint32_t hStation) {
     Element* e = Find(h, kStation);
-    Station* s = e ? FindIn(e->stations, hStation) : nullptr;
-    if (s && e->props.count(hProp)) s->values[hProp] = val;
+    return e ? FindIn(e->stations, hStation) : nullptr;
+}
+
+template <class V> void SetStationValue(uint32_t h, uint32_t hStation, uint32_t hProp, V val) {
+    Station* s = FindStation(h, hStation);
+    if (s && FindProp(h, hProp)) s->values[hProp] = val;
 }
 
 // One image of four floats qW, qH, x, y; -1 for a texture that is not held.
@@ -410,8 +414,7 @@ EXPORT int32_t StnGetStationCount(uint32_t h) {
     return mgr ? int32_t(mgr->stations.size()) : 0;
 }
 EXPORT bool StnGetStationPostion(uint32_t h, uint32_t hStation, float* x, float* y, float* z) {
-    Element* mgr = Find(h, kStation);
-    Station* s = mgr ? FindIn(mgr->stations, hStation) : nullptr;
+    Station* s = FindStation(h, hStation);
     if (!s) return false;
     *x = s->x;
     *y = s->y;
