@@ -484,9 +484,9 @@ namespace CSPainterElement
         #region Image list
         /// <summary>设置image list左边，可以一致覆盖。参数很多先不开放。</summary>
         /// <param name="h">image list的句柄</param>
-        /// <param name="bmpIds">bmp的句柄数组</param>
-        /// <param name="coordVtx">用float数组表达，每四个float定义一个三维空间中的点，坐标顺序为qW、qH、x、y。qW、qH表达了bmp在local space下的局部坐标，而x、y是这个坐标系的原点。</param>
-        /// <param name="outBmpCount">返回bmpIds的size</param>
+        /// <param name="pOutBmpIds">bmp的句柄数组</param>
+        /// <param name="pVtx">用float数组表达，每四个float定义一个三维空间中的点，坐标顺序为qW、qH、x、y。qW、qH表达了bmp在local space下的局部坐标，而x、y是这个坐标系的原点。</param>
+        /// <param name="outBmpCount">返回pOutBmpIds的size</param>
         [DllImport(CSPAINTER_NATIVE_DLL, CallingConvention = CALLING_CONVENTION)]
         [SuppressUnmanagedCodeSecurity]
         public static extern void ImageListSetImages(uint h, IntPtr phTi, int imageCount, IntPtr pVtx, int floatCount, IntPtr pOutBmpIds, ref int outBmpCount);
